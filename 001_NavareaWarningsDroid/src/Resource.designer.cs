@@ -1,0 +1,11 @@
+namespace NavareaWarnings.Droid {
+    /// <summary>
+    /// Auto-generated Resource class for the NavareaWarnings.Android resource file.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
+    public partial class Resource {
+        static Resource() {
+            Android.Runtime.ResourceIdManager.UpdateIdValues();
+        }
+    }
+}
