@@ -51,14 +51,11 @@ namespace PiracyAttacks.Views
         }
 
         /// <summary>
-        /// Not wired up in the page markup shown here; each cell's button uses Button_Clicked_Copy
-        /// instead, so this handler runs only if some other view attaches it.
+        /// The map button of a cell whose warning has WKT: opens MapView for that warning.
         /// </summary>
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            // The cell's BindingContext is the cell's data item, so the cast yields null unless
-            // that item is itself a string; with null, no message matches and the handler returns
-            // early.
+            // The button's BindingContext is bound to the warning's PrefixYearNumber.
             var CMCnumber = ((Button)sender).BindingContext as string;
 
             //Messages have no selection notification.  We need to look up the message
