@@ -38,7 +38,7 @@ namespace PiracyAttacks.Tests
         }
 
         [Fact]
-        public void AppShowsTwoTabsAndOpensAnArea()
+        public void AppShowsTwoTabsRefreshesAndOpensAnArea()
         {
             var tabs = (TabbedPage)new App().MainPage;
             Assert.Equal(new[] { "Navarea Warnings", "About" }, tabs.Children.Select(t => t.Title));
@@ -49,6 +49,10 @@ namespace PiracyAttacks.Tests
             items.SendAppearing();
             AppFixture.WaitIdle(viewModel);
             var list = (ListView)items.Content;
+            var loaded = viewModel.Headers[0];
+            ((IListViewController)list).SendRefreshing();
+            AppFixture.WaitIdle(viewModel);
+            Assert.NotSame(loaded, viewModel.Headers[0]);
             list.SelectedItem = viewModel.Headers[0];
 
             var detail = (ItemDetailPage)navigation.CurrentPage;

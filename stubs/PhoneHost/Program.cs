@@ -1,7 +1,7 @@
 // Stand-in for the phone: starts the app, shows the page on top as text and takes typed touches.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using PiracyAttacks;
@@ -106,7 +106,9 @@ namespace PhoneHost
                     Line(indent, label.FormattedText == null ? label.Text : string.Concat(label.FormattedText.Spans.Select(s => s.Text)));
                     return;
                 case Button button:
-                    Touch(indent, "button " + button.Text, () => button.SendClicked());
+                    // An icon font's glyph is shown as the font and the glyph's code.
+                    var text = string.Concat(button.Text.Select(c => char.GetUnicodeCategory(c) == UnicodeCategory.PrivateUse ? $"[{button.FontFamily} {(int)c:x4}]" : c.ToString()));
+                    Touch(indent, "button " + text, () => button.SendClicked());
                     return;
                 case Image image:
                     var tap = image.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
