@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Microsoft.AspNetCore.Builder;
-using PiracyAttacks;
 using PiracyAttacks.ViewModels;
 using Xamarin.Forms;
 using Xunit;

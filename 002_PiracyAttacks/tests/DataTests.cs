@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -107,7 +108,7 @@ namespace PiracyAttacks.Tests
             }
         }
 
-        System.Collections.Generic.IList<NavAreaApiSummaryHeader> LoadWithLocalCopy(DateTime timestamp)
+        IList<NavAreaApiSummaryHeader> LoadWithLocalCopy(DateTime timestamp)
         {
             var local = new NavAreaApiResponse { Timestamp = timestamp };
             local.Coordinators.Add(new NavAreaApiSummaryHeader { NavArea = "NAVAREA IV", Coordinator = "Kept", Summary = Separator + "\nWARNINGS: 1\n" + Separator });

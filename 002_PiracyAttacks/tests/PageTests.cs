@@ -18,10 +18,6 @@ namespace PiracyAttacks.Tests
     [Collection("app")]
     public class PageTests
     {
-        public PageTests(AppFixture fixture)
-        {
-        }
-
         static async Task<ItemDetailPage> DetailOfFirstArea()
         {
             var header = (await new Services.AzureDataStore().GetNavareaData(true)).Coordinators[0];
