@@ -7,6 +7,8 @@ using Newtonsoft.Json;
 using PiracyAttacks.Services;
 using PiracyAttacks.ViewModels;
 using WELRORA.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace PiracyAttacks.Tests
@@ -96,13 +98,19 @@ namespace PiracyAttacks.Tests
             var backendUrl = App.AzureBackendUrl;
             var refusing = AppFixture.Start("--AppKey=another-key");
             App.AzureBackendUrl = refusing.Urls.First();
+            string alert = null;
+            ((IVisualElementController)new App().MainPage).IsPlatformEnabled = true;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (sender, args) => { alert = args.Title; args.SetResult(true); });
             try
             {
                 Assert.Single(LoadWithLocalCopy(DateTime.Now.AddDays(-6)));
+                Assert.Null(alert);
                 Assert.Empty(LoadWithLocalCopy(DateTime.Now.AddDays(-8)));
+                Assert.Equal("Navarea Warnings Error", alert);
             }
             finally
             {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
                 App.AzureBackendUrl = backendUrl;
                 await refusing.StopAsync();
             }

@@ -33,6 +33,8 @@ namespace PhoneHost
             });
 
             var app = new App();
+            // The main page is on screen too, so alerts that the view models raise on it show.
+            ((IVisualElementController)app.MainPage).IsPlatformEnabled = true;
             app.SendStart();
             Page shown = null;
             while (true)

@@ -19,6 +19,7 @@ namespace PiracyAttacks.ViewModels
         private bool hasCoastals;
         private int selectedIndex;
         private string mainArea;
+        private AzureDataStore api = new AzureDataStore();
         public ObservableCollection<NavAreaApiMessage> Messages { get; set; }
         public ObservableCollection<NavAreaApiSummaryHeader> FlatAreas { get; set; }
         public List<String> Coastals { get; set; }
@@ -96,7 +97,6 @@ namespace PiracyAttacks.ViewModels
                         else
                         {
                             Messages.Clear();                            
-                            var api = new AzureDataStore();
                             var response = await api.GetNavareaMessageAsync(FlatAreas[i].CoordinatorId);                            
                             // Stored on the shared header so later selections skip the request.
                             FlatAreas[i].Messages = response;
@@ -110,6 +110,8 @@ namespace PiracyAttacks.ViewModels
             }
             catch (Exception)
             {
+                // Not awaited, so the list stops refreshing while the alert is up.
+                _ = Application.Current.MainPage.DisplayAlert("Navarea Warnings Error", "We are unable to load the warnings of this area", "OK");
             }
             finally
             {

@@ -63,6 +63,8 @@ namespace PiracyAttacks.ViewModels
             }
             catch (Exception)
             {
+                // Not awaited, so the list stops refreshing while the alert is up.
+                _ = Application.Current.MainPage.DisplayAlert("Navarea Warnings Error", "We are unable to load the navarea warnings", "OK");
             }
             finally
             {
