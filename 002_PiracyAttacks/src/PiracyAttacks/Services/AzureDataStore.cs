@@ -45,17 +45,14 @@ namespace PiracyAttacks.Services
         {
             if (forceRefresh)
             {
-                var uri = client.GetAsync($"/api/NavareaSummary");
-                var response = await uri;
+                var response = await client.GetAsync($"/api/NavareaSummary");
 
                 // On a failed status the previously held headers are returned unchanged.
                 if (response.IsSuccessStatusCode)
                 {
                     var jsonfiles = await response.Content.ReadAsStringAsync();
-                    var responseStringfiles = jsonfiles;
                     // Deserialization runs on the thread pool, keeping the calling thread free.
-                    var headers = await Task.Run(() => Newtonsoft.Json.JsonConvert.DeserializeObject<NavAreaApiResponse>(responseStringfiles));
-                    Headers = headers;
+                    Headers = await Task.Run(() => Newtonsoft.Json.JsonConvert.DeserializeObject<NavAreaApiResponse>(jsonfiles));
                 }
             }
             return Headers;
@@ -69,14 +66,12 @@ namespace PiracyAttacks.Services
         public async Task<List<NavAreaApiMessage>> GetNavareaMessageAsync(int id = -1)
         {
             // The id is sent as given, including the default -1.
-            var uri = client.GetAsync($"/api/NavAreaApiMessage?id={id}&compresscoastals=false&type=text");
-            var response = await uri;
+            var response = await client.GetAsync($"/api/NavAreaApiMessage?id={id}&compresscoastals=false&type=text");
             
             if (response.IsSuccessStatusCode)
             {
                 var jsonfiles = await response.Content.ReadAsStringAsync();
-                var responseStringfiles = jsonfiles;
-                var messages = await Task.Run(() => Newtonsoft.Json.JsonConvert.DeserializeObject<List<NavAreaApiMessage>>(responseStringfiles));
+                var messages = await Task.Run(() => Newtonsoft.Json.JsonConvert.DeserializeObject<List<NavAreaApiMessage>>(jsonfiles));
                 
                 return messages;
             }
@@ -91,8 +86,7 @@ namespace PiracyAttacks.Services
         /// <returns>Image data</returns>
         public async Task<KeyValuePair<string, byte[]>> GetNavareaImageAsync(int id = -1)
         {
-            var uri = client.GetAsync($"/NavareaImage/{id}");
-            var response = await uri;
+            var response = await client.GetAsync($"/NavareaImage/{id}");
             if (response.IsSuccessStatusCode)
             {
                 var bytes = await response.Content.ReadAsByteArrayAsync();

@@ -97,9 +97,8 @@ namespace PiracyAttacks.ViewModels
                         else
                         {
                             Messages.Clear();                            
-                            var response = await api.GetNavareaMessageAsync(FlatAreas[i].CoordinatorId);                            
                             // Stored on the shared header so later selections skip the request.
-                            FlatAreas[i].Messages = response;
+                            FlatAreas[i].Messages = await api.GetNavareaMessageAsync(FlatAreas[i].CoordinatorId);
                             foreach (var m in FlatAreas[i].Messages)
                             {
                                 Messages.Add(m);

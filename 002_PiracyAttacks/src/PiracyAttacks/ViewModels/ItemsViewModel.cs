@@ -37,10 +37,9 @@ namespace PiracyAttacks.ViewModels
             try
             {
                 Headers.Clear();                
-                NavAreaApiResponse response = null;                
 
                 // Choose to get data from backend or local                
-                response = await new AzureDataStore().GetNavareaData(forceRefresh:true);                
+                NavAreaApiResponse response = await new AzureDataStore().GetNavareaData(forceRefresh:true);                
                 // Falls back to the local copy when the backend returns nothing or no
                 // coordinators.
                 if ( response == null || response.Coordinators.Count == 0 ) { response = ValidateLocalHeaders(); }
