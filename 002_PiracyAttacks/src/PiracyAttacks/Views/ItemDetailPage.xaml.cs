@@ -56,7 +56,7 @@ namespace PiracyAttacks.Views
         private async void Button_Clicked(object sender, EventArgs e)
         {
             // The button's BindingContext is bound to the warning's PrefixYearNumber.
-            var CMCnumber = ((Button)sender).BindingContext as string;
+            var prefixYearNumber = ((Button)sender).BindingContext as string;
 
             //Messages have no selection notification.  We need to look up the message
             WELRORA.Models.NavAreaApiMessage messageselected = null;
@@ -66,7 +66,7 @@ namespace PiracyAttacks.Views
             {
                 foreach(var message in area.Messages)
                 {
-                    if(message.PrefixYearNumber == CMCnumber)
+                    if(message.PrefixYearNumber == prefixYearNumber)
                     {
                         messageselected = message;
                         break;
@@ -81,10 +81,9 @@ namespace PiracyAttacks.Views
                 return;
 
 
-            bool success = false;
             // Only a granted status opens the map; any other outcome, including a denied prompt,
             // shows the alert below.
-            success = await CheckPermissions("Geolocation");
+            bool success = await CheckPermissions("Geolocation");
 
             if (success)
             {
@@ -201,13 +200,13 @@ namespace PiracyAttacks.Views
 
         private void Button_Clicked_Copy(object sender, EventArgs e)
         {
-            // Reads the reference number from CommandParameter, which the cell template binds to
+            // Reads the warning's text from CommandParameter, which the cell template binds to
             // CopyText.
-            var CMCnumber = ((Button)sender).CommandParameter as string;
+            var copyText = ((Button)sender).CommandParameter as string;
 
             // The returned task is not awaited, so the handler returns before the copy finishes,
             // and any failure from it is never observed here.
-            Xamarin.Essentials.Clipboard.SetTextAsync(CMCnumber);
+            Xamarin.Essentials.Clipboard.SetTextAsync(copyText);
 
         }
     }
